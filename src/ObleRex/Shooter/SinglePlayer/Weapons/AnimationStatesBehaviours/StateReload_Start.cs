@@ -1,0 +1,26 @@
+using ObleRex.Shooter.SinglePlayer.Characters.FirstPerson;
+using ObleRex.Shooter.SinglePlayer.Weapons.Ammunition;
+using ObleRex.Shooter.SinglePlayer.Weapons.Ammunition.Characteristics;
+using ObleRex.Shooter.SinglePlayer.Weapons.Types;
+using UnityEngine;
+
+namespace ObleRex.Shooter.SinglePlayer.Weapons.AnimationStatesBehaviours
+{
+    public class StateReload_Start :StateMachineBehaviour
+    {
+
+
+        /// <summary>
+        /// This state only begins the reload. Nothing is called on exit here, so OnEndReload does
+        /// not come from this state.
+        /// </summary>
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+
+            animator.GetComponentInParent<Player>().OnBeginReload();
+
+        }
+
+
+    }
+}
