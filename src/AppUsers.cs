@@ -16,6 +16,8 @@ public class AppUsers : MonoBehaviour
     Delegate _success;
     Delegate _fail;
     public APPTYPE AppType = APPTYPE.UNSORTED;
+    // The registration backend's address that registerUser posts to.
+    public string url = "https://service.example/appusers/?method=user.register";
     private static System.Action<bool> ag;
     public enum APPTYPE { UNSORTED, ALL, KID, GIRL, BOY, ADULT, UTILITY, CREATIVE };
     public static AppUsers Instance { get; set; }
@@ -177,7 +179,7 @@ public class AppUsers : MonoBehaviour
         form.AddField("appname", Application.productName);
         form.AddField("appid", Application.bundleIdentifier);
 
-        var www = new WWW("https://service.example/appusers/?method=user.register", form);
+        var www = new WWW(url, form);
         yield return www;
 
         // On a network error the callbacks are cleared and neither success nor fail runs.

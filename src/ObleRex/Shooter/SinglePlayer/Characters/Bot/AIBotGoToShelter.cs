@@ -19,7 +19,7 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.Bot
 
         private bool isGoingToShelter = false;
         private bool isStayOnShelter;
-        public PlayerLevel whoAttackme;
+        public Player whoAttackme;
 
 
 

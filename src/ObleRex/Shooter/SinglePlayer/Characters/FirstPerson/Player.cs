@@ -1,8 +1,6 @@
 using UnityEngine;
 using ObleRex.Shooter.SinglePlayer.Weapons;
 using UnityEngine.UI;
-using UnityEngine.Events;
-using ObleRex.Shooter.Sounds;
 using ObleRex.Shooter.Managers;
 using ObleRex.Shooter.Effects;
 using ObleRex.Shooter.SinglePlayer.Characters.Bot;

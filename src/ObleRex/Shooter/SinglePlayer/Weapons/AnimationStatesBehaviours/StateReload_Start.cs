@@ -1,7 +1,4 @@
 using ObleRex.Shooter.SinglePlayer.Characters.FirstPerson;
-using ObleRex.Shooter.SinglePlayer.Weapons.Ammunition;
-using ObleRex.Shooter.SinglePlayer.Weapons.Ammunition.Characteristics;
-using ObleRex.Shooter.SinglePlayer.Weapons.Types;
 using UnityEngine;
 
 namespace ObleRex.Shooter.SinglePlayer.Weapons.AnimationStatesBehaviours
