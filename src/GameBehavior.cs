@@ -207,14 +207,14 @@ public class GameBehavior : MonoBehaviour {
   private Int32 CalculateZombies() {
     Int32 currentWava = GetCurrentWave();
     Int32 allZombies = GetNeedZombiesOnWave();
-    // allZombies 8 with maxZombiesOnWave 15 gives packs 0 and lastPack 7. That builds one pack of
-    // 15 and one of 7, counted as 13 + 6.
+    // allZombies 20 with maxZombiesOnWave 15 gives packs 1 and lastPack 5. That builds one pack of
+    // 15 and one of 5, counted as 13 + 3.
     Int32 packs = allZombies / maxZombiesOnWave;
-    Int32 lastPack = maxZombiesOnWave - allZombies;
+    Int32 lastPack = allZombies % maxZombiesOnWave;
 
     Int32 zombiesInPack = 0;
 
-    for (Int32 i = 0; i <= packs; i++) {
+    for (Int32 i = 0; i < packs; i++) {
       zombiesInPack += CreatePack(maxZombiesOnWave, currentWava, AchievementsManager.CurrentLvl);
     }
     if (lastPack > 0) {

@@ -180,9 +180,7 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.Bot
             } else {
                 var nextPoint = paths[currentPath].GetNextPoint(aiCharacterControl.target);
                 if (nextPoint == null) {
-                    // The int Range upper bound is exclusive, so with the -1 the last point of
-                    // paths[0] is never chosen.
-                    aiCharacterControl.SetTarget(paths[0].points[Random.Range(0, paths[0].points.Length - 1)]);
+                    aiCharacterControl.SetTarget(paths[currentPath].points[Random.Range(0, paths[currentPath].points.Length)]);
                 } else {
                     aiCharacterControl.SetTarget(nextPoint);
                 }

@@ -347,8 +347,8 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.FirstPerson
             } else {
                 if (weapon.ammo < weapon.maxAmmoInMagazine) {
                     if (weapon.allAmmo == weapon.maxAmmoInMagazine) {
-                        weapon.ammo = weapon.allAmmo;
-                        weapon.allAmmo = 0;
+                        weapon.allAmmo -= weapon.maxAmmoInMagazine - weapon.ammo;
+                        weapon.ammo = weapon.maxAmmoInMagazine;
                     } else {
                         int minusAmmo = (weapon.maxAmmoInMagazine - weapon.ammo);
                         if (minusAmmo <= weapon.allAmmo) {
