@@ -87,7 +87,10 @@ namespace Example
                 case "close/1": scene.magazine.OnClickBtnClose(); break;
                 case "shop1/1": scene.shopWeapon.gameObject.SetActive(true); break;
                 case "shop1/2": Shop1(w[1]); break;
-                case "replay/1": scene.gameMenu.OnClickReplay(); break;
+                case "replay/1":
+                    if (scene.losePanel.activeInHierarchy) scene.gameMenu.OnClickReplay();
+                    else output.WriteLine("the replay button is hidden");
+                    break;
                 case "register/2": scene.appUsers.LoginEmailAndRegisterUser(w[1], () => output.WriteLine("registered"), () => output.WriteLine("registration failed")); seconds = Answer(); break;
                 case "fblogin/2":
                     FB.SetUser("1001", "Player", w[1]);
@@ -170,8 +173,9 @@ namespace Example
             var panels = new[] { scene.hud, scene.guiHud, scene.weaponPanel, scene.scope, scene.magazine.gameObject, scene.shopWeapon.gameObject, scene.winPanel, scene.losePanel };
             output.WriteLine("  panels: " + string.Join(", ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
             Player player = scene.player;
-            output.WriteLine(string.Format("  player {0} health {1}/{2}{3}, weapon {4} {5}/{6}, hands {7}, camera {8}", player.transform.position, player.health, player.maxHealth,
-                player.blinking.enabled ? " (blinking)" : "", Scene.WeaponNames[player.currentIndexWeapon], player.GetCurrentWeapon().ammo, player.GetCurrentWeapon().allAmmo,
+            var weapon = player.GetCurrentWeapon();
+            output.WriteLine(string.Format("  player {0} health {1}/{2}{3}, weapon {4} {5}, hands {6}, camera {7}", player.transform.position, player.health, player.maxHealth,
+                player.blinking.enabled ? " (blinking)" : "", Scene.WeaponNames[player.currentIndexWeapon], weapon.isInfinityAmmo ? "" : weapon.ammo + "/" + weapon.allAmmo,
                 player.animatorHands.currentStateName ?? "idle", player.animatorCamera.currentStateName ?? "idle"));
             var bots = Host.FindAll<Player>().Where(b => b.CompareTag("Bot") && b.gameObject.activeInHierarchy).ToList();
             output.WriteLine("  bots: " + (bots.Count == 0 ? "none" : string.Join("; ", bots.Select(Bot))));
@@ -190,7 +194,7 @@ namespace Example
             var ai = bot.GetComponent<ObleRex.Shooter.SinglePlayer.Characters.Bot.AICharacterControl>();
             string state = bot.isDeath ? "dead" : bot.GetComponent<Animator>().GetBool("Crouch") ? "crouching" : agent.speed >= 3 ? "running" : "walking";
             return string.Format("{0} {1} {2}/{3} {4} to {5}{6}", bot.name, bot.transform.position, bot.health, bot.maxHealth, state,
-                ai.target ? ai.target.name : "-", bot.GetComponent<ObleRex.Shooter.SinglePlayer.Characters.Bot.AIBotGoToShelter>().enabled ? " (taking cover)" : "");
+                ai.target ? (ai.target.parent ? ai.target.parent.name + "/" : "") + ai.target.name : "-", !bot.isDeath && bot.GetComponent<ObleRex.Shooter.SinglePlayer.Characters.Bot.AIBotGoToShelter>().enabled ? " (taking cover)" : "");
         }
     }
 }

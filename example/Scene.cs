@@ -53,8 +53,8 @@ namespace Example
             s.BuildPlayer();
             s.BuildPaths();
             s.BuildBots(prefabs.transform);
-            s.BuildGame();
             s.BuildShops();
+            s.BuildGame();
             s.BuildMenus(registrationUrl, screenshotFolder);
             s.root.SetActive(true);
             return s;
