@@ -61,6 +61,7 @@ namespace Tests
         public void Dispose()
         {
             Host.Reset();
+            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
     }

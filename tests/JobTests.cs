@@ -163,13 +163,16 @@ namespace Tests
             Assert.False(scene.losePanel.activeSelf);
             Run("wait 1");
             Assert.True(scene.losePanel.activeSelf);
-            Run("replay", "wait 3");
+            Run("replay", "wait 0.3");
+            Assert.False(scene.player.txtHealth.gameObject.activeSelf);
+            Run("wait 2.7");
             Assert.False(scene.losePanel.activeSelf);
             Assert.Equal(125, scene.player.health);
             Assert.True(scene.player.blinking.enabled && scene.controller.enabled);
             Assert.Equal(300, ShopWeapon.addGold);
             Run("wait 4.1");
             Assert.False(scene.player.blinking.enabled);
+            Assert.True(scene.player.txtHealth.gameObject.activeSelf);
         }
 
         [Fact]
