@@ -63,7 +63,18 @@ namespace Example
         /// <summary>Delivers one command, runs the frames it asks for and prints the screen.</summary>
         public void Execute(string line)
         {
-            string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            try {
+                Deliver(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            } catch (FormatException) {
+                output.WriteLine(Help);
+            } catch (Exception e) {
+                // As Unity's console would: a script's exception is printed and the game goes on.
+                output.WriteLine(e.GetType().Name + ": " + e.Message);
+            }
+        }
+
+        private void Deliver(string[] w)
+        {
             Player player = scene.player;
             float seconds = FrameTime;
             switch (w[0] + "/" + w.Length) {
@@ -174,9 +185,9 @@ namespace Example
             output.WriteLine("  panels: " + string.Join(", ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
             Player player = scene.player;
             var weapon = player.GetCurrentWeapon();
-            output.WriteLine(string.Format("  player {0} health {1}/{2}{3}, weapon {4} {5}, hands {6}, camera {7}", player.transform.position, player.health, player.maxHealth,
-                player.blinking.enabled ? " (blinking)" : "", Scene.WeaponNames[player.currentIndexWeapon], weapon.isInfinityAmmo ? "" : weapon.ammo + "/" + weapon.allAmmo,
-                player.animatorHands.currentStateName ?? "idle", player.animatorCamera.currentStateName ?? "idle"));
+            output.WriteLine(string.Format("  player {0} health {1}/{2}{3}, weapon {4} {5}(damage {6}/{7}), hands {8}, camera {9}", player.transform.position, player.health, player.maxHealth,
+                player.blinking.enabled ? " (blinking)" : "", Scene.WeaponNames[player.currentIndexWeapon], weapon.isInfinityAmmo ? "" : weapon.ammo + "/" + weapon.allAmmo + " ",
+                weapon.ammoShot.damage, weapon.ammoShot.damageHead, player.animatorHands.currentStateName ?? "idle", player.animatorCamera.currentStateName ?? "idle"));
             var bots = Host.FindAll<Player>().Where(b => b.CompareTag("Bot") && b.gameObject.activeInHierarchy).ToList();
             output.WriteLine("  bots: " + (bots.Count == 0 ? "none" : string.Join("; ", bots.Select(Bot))));
             output.WriteLine("  effects: " + string.Join(", ", new[] { scene.bullets, scene.flashes, scene.hitFlashes, scene.blood, scene.holes }

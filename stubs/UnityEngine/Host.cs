@@ -57,9 +57,15 @@ namespace UnityEngine
                 if (!Step(c)) coroutines.Remove(c);
             }
             foreach (var a in live.OfType<Animator>())
-                if (a.isActiveAndEnabled) a.Step(deltaTime);
+                if (a.isActiveAndEnabled) Guard(() => a.Step(deltaTime));
             foreach (var n in live.OfType<NavMeshAgent>())
                 if (n.isActiveAndEnabled) n.Step(deltaTime);
+        }
+
+        private static void Guard(Action action)
+        {
+            try { action(); }
+            catch (Exception e) { Report(e); }
         }
 
         internal static bool Step(Coroutine c)
