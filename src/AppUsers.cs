@@ -182,7 +182,7 @@ public class AppUsers : MonoBehaviour
         var www = new WWW(url, form);
         yield return www;
 
-        // On a network error the callbacks are cleared and neither success nor fail runs.
+        // On a network error the callbacks are cleared and fail runs.
         if (!string.IsNullOrEmpty(www.error))
         {
             error("Error: " + www.error);
@@ -228,9 +228,12 @@ public class AppUsers : MonoBehaviour
 
     void error(string data)
     {
+        var temp = _fail;
         _success = null;
         _fail = null;
 
         Debug.Log(data);
+        if (temp != null)
+            temp();
     }
 }

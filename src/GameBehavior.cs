@@ -279,11 +279,9 @@ public class GameBehavior : MonoBehaviour {
   }
 
   /// <summary>
-  /// A value type: list elements are copies, so fields set through listSpawnZombies[i] do not
-  /// persist. The Data references inside are shared, so spawning and kill tracking act on the
-  /// stored packs.
+  /// A reference type, so isSpawned set through listSpawnZombies[i] stays on the stored pack.
   /// </summary>
-  public struct SpawnZombies {
+  public class SpawnZombies {
     public Boolean isSpawned;
     public Data poolZombies50_walk;
     public Data poolZombies15_slowly;
@@ -372,7 +370,8 @@ public class GameBehavior : MonoBehaviour {
         return false;
       }
       listSpawnZombies[indexPackListSpawnZombies].Spawn(player.transform, spawnPoints);
-      return true;
+      // A pack whose shares all truncated to zero spawns no bot, so the next one follows at once.
+      return listSpawnZombies[indexPackListSpawnZombies].Whoalive() > 0 || TryNextSpawnZombies(out infoMsg);
     }
     return false;
   }

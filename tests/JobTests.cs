@@ -71,6 +71,11 @@ namespace Tests
             Assert.Equal("reload", scene.player.animatorHands.currentStateName);
             Run("release", "wait 2");
             Assert.Equal(12, Weapon(1).ammo);
+
+            Weapon(0).ammoShot.defaultBulletHole = scene.holes;
+            Run("next", "wait 1", "move 5 0 5", "look 8 1 8", "fire");
+            Assert.Equal(1, Active(scene.holes));
+            Assert.Equal(1, Active(scene.hitFlashes));
         }
 
         [Fact]
@@ -212,6 +217,8 @@ namespace Tests
             for (int i = 0; i < 50 && scene.player.health == 125; i++) Run("wait 0.1");
             Assert.True(scene.player.health < 125);
             Assert.Equal(0, (125 - scene.player.health) % 10);
+            Run("move 0 0 -40", "wait 0.1");
+            Assert.False(aim.isLookatTarget);
         }
 
         [Fact]

@@ -43,6 +43,19 @@ namespace Tests
         }
 
         [Fact]
+        public void APackWithNoBotIsSkippedAndTheWaveStillEnds()
+        {
+            PlayerPrefs.SetInt("XP", 22000);
+            Start();
+            Assert.EndsWith("Kill 13 zombies", scene.gameBehavior.textWave.text);
+            Play();
+            foreach (var bot in session.LiveBots()) bot.Damage(5000, false);
+            Run("wait 2");
+            Assert.True(scene.winPanel.activeSelf);
+            Assert.Equal(2, PlayerPrefs.GetInt("Wave"));
+        }
+
+        [Fact]
         public void DamageIsScaledFromTheCapturedOriginals()
         {
             Start();
@@ -119,14 +132,14 @@ namespace Tests
         }
 
         [Fact]
-        public void RegistrationThatCannotReachTheServerCallsNothing()
+        public void RegistrationThatCannotReachTheServerFails()
         {
             Start();
             System.Console.SetOut(output);
             Run("register player@example.com");
             Assert.Contains("Error:", output.ToString());
             Assert.DoesNotContain("registered", output.ToString());
-            Assert.DoesNotContain("registration failed", output.ToString());
+            Assert.Contains("registration failed", output.ToString());
             Assert.False(AppUsers.IsRegistered);
         }
 

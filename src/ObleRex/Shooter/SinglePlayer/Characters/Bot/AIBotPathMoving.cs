@@ -100,6 +100,8 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.Bot
                     aiCharacterControl.speedRotation = 0;
                 }
             } else {
+                isPlayerFinding = false;
+                botAimToTarget.isLookatTarget = false;
                 lastLostTime += Time.deltaTime;
                 // Patrol resumes only after the player has been out of range for timeLostPlayer
                 // seconds, and the next point is chosen only when the bot is within 5 units of its

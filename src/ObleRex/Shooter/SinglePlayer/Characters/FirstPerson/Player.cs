@@ -489,7 +489,8 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.FirstPerson
             if (weapon.allAmmo > weapon.maxAmmo) {
                 weapon.allAmmo = weapon.maxAmmo;
             }
-            if (weapon.ammo < weapon.maxAmmoInMagazine && weapon.allAmmo > 0) {
+            // OnBtnReloadClick reloads the weapon in hand, so it runs only for that weapon's ammo.
+            if (weapon == currentWeapon && weapon.ammo < weapon.maxAmmoInMagazine && weapon.allAmmo > 0) {
                 OnBtnReloadClick();
             }
             weapon.PlayGetWeapon();
@@ -522,7 +523,7 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.FirstPerson
             // running uses the wider accuracyRunnig range.
             if (weapon.shotGunEffect) {
                 for (int i = 0; i < weapon.shotGunParticle; i++) {
-                    Vector3 accuracyVector = ray.direction;
+                    Vector3 accuracyVector = mainRayDirection;
                     if (isRunig) {
                         accuracyVector.x += UnityEngine.Random.Range(-weapon.accuracyRunnig, weapon.accuracyRunnig);
                         accuracyVector.y += UnityEngine.Random.Range(-weapon.accuracyRunnig, weapon.accuracyRunnig);
@@ -532,7 +533,7 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.FirstPerson
                         accuracyVector.y += UnityEngine.Random.Range(-weapon.accuracy, weapon.accuracy);
                         accuracyVector.z += UnityEngine.Random.Range(-weapon.accuracy, weapon.accuracy);
                     }
-                    // The random vector is built on top of ray.direction and then added to it
+                    // The random vector is built on top of mainRayDirection and then added to it
                     // again, so the base direction is counted twice before the jitter.
                     ray.direction = mainRayDirection + accuracyVector;
                     weapon.ammoShot.OnShot(ray, weapon.audioSource, weapon.spawnAmmoPoint, weapon.layerMask.value);

@@ -178,7 +178,7 @@ namespace ObleRex.Shooter.SinglePlayer.Weapons.Effects {
             bloodOrEffectHit.GetComponent<TimeManager>().closeTime = (Vector3.Distance(trSpawnPoint.position, endPoint)) / (ammoFly.speed * multipleSpeed);
           }
           if (bulletHole) {
-            bulletHole.GetComponent<TimeManager>().closeTime = (Vector3.Distance(trSpawnPoint.position, endPoint)) / (ammoFly.speed * multipleSpeed);
+            bulletHole.GetComponent<TimeManager>().closeTime = bloodOrEffectHit.GetComponent<TimeManager>().closeTime;
 
             // With arbaletRowEffect, the hole copies the spawn point's rotation and the spawn
             // point's object is deactivated.
