@@ -154,7 +154,7 @@ public class GameBehavior : MonoBehaviour {
 
     var someSpawn = new SpawnZombies();
 
-    Single oneBot = (Single)zombiesInPack / 100f;
+    Single oneBot = zombiesInPack / 100f;
     Int32 allBots = 0;
     Int32 health = 0;
     // Health per pool is botHealth times 1, 2, 5 and 20, plus level and 2 * wave. botHealth 125,

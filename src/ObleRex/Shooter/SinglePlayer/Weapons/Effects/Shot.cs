@@ -184,7 +184,7 @@ namespace ObleRex.Shooter.SinglePlayer.Weapons.Effects {
             // point's object is deactivated.
             if (arbaletRowEffect) {
               bulletHole.transform.eulerAngles = trSpawnPoint.eulerAngles;
-              ((Component)trSpawnPoint).gameObject.SetActive(false);
+              trSpawnPoint.gameObject.SetActive(false);
             }
             bulletHole.SetActive(true);
           }
