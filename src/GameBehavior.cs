@@ -82,10 +82,8 @@ public class GameBehavior : MonoBehaviour {
   private Int32 indexPackListSpawnZombies;
 
   public Int32 GetNeedZombiesOnWave() {
-    Int32 val;
     // Each half is truncated separately: level 4, wave 3 gives 5 + 2 + 1 = 8.
-    val = 5 + (Int32)(0.5f * AchievementsManager.CurrentLvl) + (Int32)(0.5f * currentWave);
-    return val;
+    return 5 + (Int32)(0.5f * AchievementsManager.CurrentLvl) + (Int32)(0.5f * currentWave);
   }
 
   public Int32 GetCurrentWave() {
@@ -360,7 +358,6 @@ public class GameBehavior : MonoBehaviour {
   }
 
   private Boolean TryNextSpawnZombies(out InfoCreateNextPack infoMsg) {
-    infoMsg = InfoCreateNextPack.None;
     infoMsg = InfoCreateNextPack.NoAllKillingBotsInCurrentPack;
     // Advances only when the current pack has no live bots.
     if (listSpawnZombies[indexPackListSpawnZombies].Whoalive() <= 0) {

@@ -93,7 +93,7 @@ namespace ObleRex.Shooter.SinglePlayer.Weapons {
 
     public void LoadBuyWeapon() {
       // Only a stored 1 counts as bought.
-      isBuy = PlayerPrefs.GetInt("isBuy" + indexWeapon, 0) == 1 ? true : false;
+      isBuy = PlayerPrefs.GetInt("isBuy" + indexWeapon, 0) == 1;
     }
 
     public void SaveBuyWeapon() {

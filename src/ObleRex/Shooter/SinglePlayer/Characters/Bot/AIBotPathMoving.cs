@@ -193,8 +193,7 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.Bot
         private bool FindPlayer(out float distanceToPlayer) {
             distanceToPlayer = Vector3.Distance(transform.position, targetPlayer.position);
             // The player is detected purely by distance, with no line-of-sight check.
-            bool value = findDistance > distanceToPlayer;
-            return value;
+            return findDistance > distanceToPlayer;
         }
 
         private bool IsGoingToTargetPoint() {

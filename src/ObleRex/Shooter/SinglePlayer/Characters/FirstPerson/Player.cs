@@ -423,8 +423,7 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.FirstPerson
         /// </summary>
         public void OnEndGetOneAmmo() {
             Weapon weapon = GetCurrentWeapon();
-            int allAmmo = weapon.allAmmo;
-            if (allAmmo > 0) {
+            if (weapon.allAmmo > 0) {
                 int diff = weapon.maxAmmoInMagazine - weapon.ammo;
                 if (diff > 0) {
                     weapon.allAmmo--;
