@@ -151,23 +151,23 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.Bot
 
                 // Range(0, 11) gives 0 to 10. A roll of 7 matches no branch and keeps the state
                 // from before.
-                var left = Random.Range(0, 11);
-                if (left >= 0 && left <= 3) {
+                var roll = Random.Range(0, 11);
+                if (roll >= 0 && roll <= 3) {
                     nextState = ManagerBotState.State.Crouching;
-                } else if (left >= 4 && left < 7) {
+                } else if (roll >= 4 && roll < 7) {
                     nextState = ManagerBotState.State.Run;
-                } else if (left > 7 && left < 11) {
+                } else if (roll > 7 && roll < 11) {
                     nextState = ManagerBotState.State.Walk;
                 }
 
                 // Keeps drawing again until CheckCountLastState allows the state.
                 while (CheckCountLastState(nextState)) {
-                    left = Random.Range(0, 11);
-                    if (left >= 0 && left <= 3) {
+                    roll = Random.Range(0, 11);
+                    if (roll >= 0 && roll <= 3) {
                         nextState = ManagerBotState.State.Crouching;
-                    } else if (left >= 4 && left < 7) {
+                    } else if (roll >= 4 && roll < 7) {
                         nextState = ManagerBotState.State.Run;
-                    } else if (left > 7 && left < 11) {
+                    } else if (roll > 7 && roll < 11) {
                         nextState = ManagerBotState.State.Walk;
                     }
                 }

@@ -57,10 +57,10 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.Bot{
 					LookatIK();
 					// LookAt snaps to the target, and the lerp from the previous rotation smooths
 					// it. At 60 fps with speedRotation 10, each frame covers about 17% of the gap.
-					Quaternion m_rotate =manipulatorHands.localRotation;
+					Quaternion lastRotation =manipulatorHands.localRotation;
 					manipulatorHands.LookAt(trTargetPlayer,traxis.up);
-					Quaternion m_rotate2 =manipulatorHands.localRotation;
-					manipulatorHands.localRotation =Quaternion.Lerp(m_rotate,m_rotate2,Time.deltaTime*speedRotation);
+					Quaternion lookRotation =manipulatorHands.localRotation;
+					manipulatorHands.localRotation =Quaternion.Lerp(lastRotation,lookRotation,Time.deltaTime*speedRotation);
 				}else{
 					NoLookatIK();
 					manipulatorHands.localRotation = Quaternion.Lerp(manipulatorHands.localRotation,firstRotatiion,Time.deltaTime*speedRotation);

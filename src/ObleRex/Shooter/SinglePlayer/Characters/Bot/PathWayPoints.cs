@@ -40,12 +40,12 @@ public class PathWayPoints : MonoBehaviour {
 	/// An empty points array makes points[0] throw.
 	/// </summary>
 	public Transform GetNearPoint(Vector3 point){
-		float distans = 10000f;
+		float nearestDistance = 10000f;
 		int index = 0 ;
 		for(int i =0;i< points.Length;i ++ )	{
-			float m_distance= Vector3.Distance(points[i].position,point);
-			if(m_distance < distans){
-				distans = m_distance;
+			float distance= Vector3.Distance(points[i].position,point);
+			if(distance < nearestDistance){
+				nearestDistance = distance;
 				index = i;
 			}
 		}

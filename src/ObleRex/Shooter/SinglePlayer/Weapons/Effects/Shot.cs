@@ -74,7 +74,7 @@ namespace ObleRex.Shooter.SinglePlayer.Weapons.Effects {
       Boolean isPlayer;//ignoring
 
       RaycastHit hit;
-      Boolean isHead2 = false;
+      Boolean isHeadShot = false;
       Quaternion quaternion = Quaternion.identity;
 
       if (isDebugBreakShotAndDrawRay) {
@@ -91,7 +91,7 @@ namespace ObleRex.Shooter.SinglePlayer.Weapons.Effects {
         endPoint = hit.point + hit.normal * 0.1f;
         quaternion = Quaternion.LookRotation(-hit.normal);
 
-        player = GetPlayerInfo(hit.collider, out isPlayer, out isHead2);
+        player = GetPlayerInfo(hit.collider, out isPlayer, out isHeadShot);
         if (player) {
           if (isDebug) {
             Debug.Log("hit player");
@@ -149,7 +149,7 @@ namespace ObleRex.Shooter.SinglePlayer.Weapons.Effects {
         }
         // A dead target still gets the blood effect but no damage subscription.
         if (player.isDeath == false) {
-          if (isHead2) {
+          if (isHeadShot) {
             timeManager.damage = damageHead;
             timeManager.isHeadShot = true;
           }
